@@ -319,6 +319,7 @@ namespace oyvnInstall
             this.rtnPB2.Size = new System.Drawing.Size(36, 115);
             this.rtnPB2.TabIndex = 18;
             this.rtnPB2.TabStop = false;
+            this.rtnPB2.Click += new System.EventHandler(this.pictureBox3_Click);
             // 
             // helpPB
             // 

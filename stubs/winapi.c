@@ -1,0 +1,74 @@
+/* Stand-in for the Windows API calls of the installer (imm32, kernel32, gdi32, user32).
+ * Built with gcc on machines other than Windows; the dllmap lines in App.config send the
+ * calls here. Each call prints one line to stderr. Windows paths arrive as UTF-8 with
+ * backslashes, which are read as '/'. */
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <unistd.h>
+
+static int exists(const char *path)
+{
+    char local[4096];
+    size_t i;
+    for (i = 0; path[i] && i < sizeof local - 1; i++)
+        local[i] = path[i] == '\\' ? '/' : path[i];
+    local[i] = 0;
+    return access(local, F_OK) == 0;
+}
+
+int ImmInstallIME(const char *file, const char *layout)
+{
+    int result = exists(file) ? 1 : 0;
+    fprintf(stderr, "ImmInstallIME(%s, %s) = %d\n", file, layout, result);
+    return result;
+}
+
+int AddFontResource(const char *file)
+{
+    int result = exists(file) ? 1 : 0;
+    fprintf(stderr, "AddFontResource(%s) = %d\n", file, result);
+    return result;
+}
+
+int RemoveFontResource(const char *file)
+{
+    int result = exists(file) ? 1 : 0;
+    fprintf(stderr, "RemoveFontResource(%s) = %d\n", file, result);
+    return result;
+}
+
+int WriteProfileString(const char *section, const char *key, const char *value)
+{
+    char path[4096];
+    const char *windir = getenv("WINDIR");
+    FILE *ini;
+    snprintf(path, sizeof path, "%s/win.ini", windir ? windir : ".");
+    ini = fopen(path, "a");
+    if (ini == NULL) {
+        fprintf(stderr, "WriteProfileString: cannot open %s\n", path);
+        return 0;
+    }
+    fprintf(ini, "[%s] %s=%s\n", section, key, value);
+    fclose(ini);
+    fprintf(stderr, "WriteProfileString([%s] %s=%s) to %s\n", section, key, value, path);
+    return 1;
+}
+
+int ExitWindowsEx(unsigned int flags, unsigned int reason)
+{
+    fprintf(stderr, "ExitWindowsEx(%u, %u): a logoff was asked; the stand-in does not log off\n", flags, reason);
+    return 1;
+}
+
+int Wow64DisableWow64FsRedirection(void **old)
+{
+    fprintf(stderr, "Wow64DisableWow64FsRedirection\n");
+    return 1;
+}
+
+int Wow64RevertWow64FsRedirection(void **old)
+{
+    fprintf(stderr, "Wow64RevertWow64FsRedirection\n");
+    return 1;
+}
