@@ -657,7 +657,7 @@ namespace oyvnInstall
                 {
                     // Each subfolder keeps its name. "...\oyvn\skin" is copied to varToDirectory +
                     // "\skin".
-                    CopyFiles(d, varToDirectory +d.Substring(d.LastIndexOf("\\")));
+                    CopyFiles(d, varToDirectory + "\\" + Path.GetFileName(d));
 
                 }
             }
@@ -668,7 +668,7 @@ namespace oyvnInstall
                 {
                     try
                     {
-                        File.Copy(s, varToDirectory + s.Substring(s.LastIndexOf("\\")));
+                        File.Copy(s, varToDirectory + "\\" + Path.GetFileName(s));
                     }
                     catch
                     {
@@ -968,7 +968,7 @@ namespace oyvnInstall
         /// <summary>
         /// On 64-bit systems this places the 64-bit IME in the real System32 and the 32-bit IME in
         /// SysWoW64, both named oyvn.ime. On 32-bit systems only the 32-bit IME goes to System32.
-        /// Copy failures are swallowed, and imeReplaceFlag is not changed here.
+        /// A failed copy sets imeReplaceFlag to false, as CopyFilesToSpecifiedDir does.
         /// </summary>
         private void CopyImeFiles(string installDirStr)
         {
@@ -980,8 +980,7 @@ namespace oyvnInstall
                 try
                 {
                     win32.setVersion(version);
-                    // The bool returned here is not stored.
-                    win32.system32redirect(installDirStr, strSystem32Path);
+                    imeReplaceFlag = win32.system32redirect(installDirStr, strSystem32Path);
                     if (Directory.Exists(strSysWow64Path))
                     {
                         if (File.Exists(strSysWow64Path + "oyvn.ime"))
@@ -1001,7 +1000,7 @@ namespace oyvnInstall
                         }
                         catch
                         {
-
+                            imeReplaceFlag = false;
                         }
                     }
                 }
@@ -1032,6 +1031,7 @@ namespace oyvnInstall
                         }
                         catch
                         {
+                            imeReplaceFlag = false;
                         }
                     }
                 }
