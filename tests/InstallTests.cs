@@ -66,6 +66,8 @@ namespace oyvnInstall.Tests
             // stubs/windows.sh made the stand-in C:\Windows in the folder that holds WINDIR.
             Directory.SetCurrentDirectory(Path.GetFullPath(Path.Combine(windir, "..", "..")));
             imeFile = Path.GetFullPath("C:/Windows/System32/oyvn.ime");
+            if (File.Exists(imeFile))
+                File.Delete(imeFile);
         }
 
         public void Dispose()
@@ -111,8 +113,6 @@ namespace oyvnInstall.Tests
         [Fact]
         public void Install_WhenTheImeCopyFails_AddsTheRunEntryAndKeepsTheResources()
         {
-            if (File.Exists(imeFile))
-                File.Delete(imeFile);
             Directory.CreateDirectory(imeFile);
 
             Installer installer = Install();
