@@ -7,35 +7,34 @@
 #include <string.h>
 #include <unistd.h>
 
-static int exists(const char *path)
+/* Reports the call and returns 1 when the file exists, 0 otherwise. */
+static int found(const char *call, const char *path)
 {
     char local[4096];
     size_t i;
+    int result;
     for (i = 0; path[i] && i < sizeof local - 1; i++)
         local[i] = path[i] == '\\' ? '/' : path[i];
     local[i] = 0;
-    return access(local, F_OK) == 0;
+    result = access(local, F_OK) == 0;
+    fprintf(stderr, "%s(%s) = %d\n", call, path, result);
+    return result;
 }
 
 int ImmInstallIME(const char *file, const char *layout)
 {
-    int result = exists(file) ? 1 : 0;
-    fprintf(stderr, "ImmInstallIME(%s, %s) = %d\n", file, layout, result);
-    return result;
+    fprintf(stderr, "[%s] ", layout);
+    return found("ImmInstallIME", file);
 }
 
 int AddFontResource(const char *file)
 {
-    int result = exists(file) ? 1 : 0;
-    fprintf(stderr, "AddFontResource(%s) = %d\n", file, result);
-    return result;
+    return found("AddFontResource", file);
 }
 
 int RemoveFontResource(const char *file)
 {
-    int result = exists(file) ? 1 : 0;
-    fprintf(stderr, "RemoveFontResource(%s) = %d\n", file, result);
-    return result;
+    return found("RemoveFontResource", file);
 }
 
 int WriteProfileString(const char *section, const char *key, const char *value)
