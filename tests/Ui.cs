@@ -12,7 +12,7 @@ namespace oyvnInstall.Tests
     /// </summary>
     public static class Ui
     {
-        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        internal const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
         public static T Get<T>(object owner, string field)
         {
@@ -43,7 +43,7 @@ namespace oyvnInstall.Tests
                 foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f != main && !answered.Contains(f)).ToArray())
                 {
                     answered.Add(dialog);
-                    FieldInfo text = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    FieldInfo text = dialog.GetType().GetField("msgbox_text", Ui.Private);
                     Texts.Add(text == null ? dialog.Text : (string)text.GetValue(dialog));
                     // The folder browser: pick the first folder under its root.
                     foreach (TreeView tree in All(dialog).OfType<TreeView>())
