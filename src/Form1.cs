@@ -1311,8 +1311,8 @@ namespace oyvnInstall
             {
                 try
                 {
-                    // Everything already under the chosen folder is deleted before extraction.
-                    Directory.Delete(path, true);
+                    // Only the folder extracted by an earlier install is deleted before extraction.
+                    Directory.Delete(path + "resource", true);
                     Directory.CreateDirectory(path);
                 }
                 catch
@@ -1324,8 +1324,7 @@ namespace oyvnInstall
             bw.ReportProgress(10);
 
             flag = Extracting_resource_files(path);
-            // When the extracted folder exists, the whole install folder is deleted and extracted
-            // once more.
+            // When the extracted folder exists, it is deleted and extracted once more.
             if (!Directory.Exists(path+"resource"))
             {
                 Extracting_resource_files(path);// 解压文件 
@@ -1334,7 +1333,7 @@ namespace oyvnInstall
             {
                 try
                 {
-                    Directory.Delete(path, true);
+                    Directory.Delete(path + "resource", true);
                     Extracting_resource_files(path);
                 }
                 catch
@@ -1589,8 +1588,8 @@ namespace oyvnInstall
                 progressBar1.Value = 0;
                 progressBar1.Step = 1;
                 // RunWorkerAsync returns at once, so the finish page is shown while installation
-                // continues. installPB is already hidden, which prevents a second start while
-                // busy, since that would throw.
+                // continues, and completePB does nothing until it ends. installPB is already
+                // hidden, which prevents a second start while busy, since that would throw.
                 m_BackgroundWorker.RunWorkerAsync();
                 // UpdateProgress shows the bar again on the first report.
                 progressBar1.Visible = false;
@@ -1603,6 +1602,8 @@ namespace oyvnInstall
 
         private void completePB_Click(object sender, System.EventArgs e)
         {
+            if (m_BackgroundWorker.IsBusy)
+                return;
             System.Diagnostics.Process.Start("http://ime.example/");
             this.Dispose();
             

@@ -46,6 +46,8 @@ namespace oyvnInstall.Tests
                 }
             };
             Ui.Click(form, "installPB");
+            // Finish is shown at once, but must not end the install while it runs.
+            Ui.Click(form, "completePB");
         }
 
         public object Value(string key, string name)
@@ -87,10 +89,14 @@ namespace oyvnInstall.Tests
         [Fact]
         public void Install_PutsEveryPartInPlace()
         {
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "mine.txt"), "kept");
+
             Installer installer = Install();
 
             Assert.True(installer.Complete);
             Assert.Equal(new[] { Logoff }, installer.Messages);
+            Assert.Equal("kept", File.ReadAllText(Path.Combine(folder, "mine.txt")));
             string config = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "oyvn");
             Assert.True(File.Exists(Path.Combine(config, "config.ini")));
             Assert.True(File.Exists(Path.Combine(config, "skin", "skin.ini")));
