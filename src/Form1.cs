@@ -440,7 +440,7 @@ namespace oyvnInstall
         private void DoWork(object sender, DoWorkEventArgs e)
         {
             bw = sender as BackgroundWorker;
-            install_ime(installDirTBox.Text);
+            install_ime((string)e.Argument);
         }
         /// <summary>
         /// Runs on the UI thread. The value must lie between 0 and 100, or setting
@@ -684,7 +684,7 @@ namespace oyvnInstall
         /// </summary>
         private bool regedit_ime()
         {
-            int rep = ImmInstallIME("C:\\Windows\\System32\\oyvn.ime", "奥云蒙古文输入法");
+            int rep = ImmInstallIME(Environment.GetEnvironmentVariable("WINDIR") + "\\System32\\oyvn.ime", "奥云蒙古文输入法");
 
             if (rep == 0)
             {
@@ -904,7 +904,7 @@ namespace oyvnInstall
                         lRet = WriteProfileString("Fonts", fontName8, text8);
                     }
                     string str9 = system_font_dir + "\\" + text9;
-                    if (!File.Exists(str8))
+                    if (!File.Exists(str9))
                     {
                         File.Copy(install_dir + "resource\\resource\\font\\" + text9, str9);
                         lRet = AddFontResource(str9);
@@ -972,7 +972,7 @@ namespace oyvnInstall
         /// </summary>
         private void CopyImeFiles(string installDirStr)
         {
-            string windirPath = "C:\\Windows";
+            string windirPath = Environment.GetEnvironmentVariable("WINDIR");
             string strSysWow64Path = windirPath + "\\SysWoW64\\";
             string strSystem32Path = windirPath + "\\System32\\";
             if (Is64BitSystem())
@@ -1465,7 +1465,7 @@ namespace oyvnInstall
             uninstall1.SetValue("UninstallString", install_path + "\\bin\\Uninstall.exe");
             uninstall1.SetValue("DisplayIcon", install_path + "\\bin\\Uninstall.exe");
             uninstall1.SetValue("DisplayVersion", version);
-            uninstall1.SetValue("URLInfoAbout", "http:\\ime.example");
+            uninstall1.SetValue("URLInfoAbout", "http://ime.example");
             uninstall1.SetValue("Publisher", "示例软件工作室");
             uninstall1.Flush();
             hklm.Close();
@@ -1526,7 +1526,7 @@ namespace oyvnInstall
 
 
 
-                uninstall1.SetValue("URLInfoAbout", "http:\\ime.example");
+                uninstall1.SetValue("URLInfoAbout", "http://ime.example");
                 uninstall1.SetValue("Publisher", "示例软件工作室");
                 uninstall1.Flush();
                 hklm.Close();
@@ -1590,7 +1590,7 @@ namespace oyvnInstall
                 // RunWorkerAsync returns at once, so the finish page is shown while installation
                 // continues, and completePB does nothing until it ends. installPB is already
                 // hidden, which prevents a second start while busy, since that would throw.
-                m_BackgroundWorker.RunWorkerAsync();
+                m_BackgroundWorker.RunWorkerAsync(installDirTBox.Text);
                 // UpdateProgress shows the bar again on the first report.
                 progressBar1.Visible = false;
                 installPB.Visible = false;

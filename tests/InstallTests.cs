@@ -65,9 +65,7 @@ namespace oyvnInstall.Tests
 
         public InstallTests()
         {
-            // stubs/windows.sh made the stand-in C:\Windows in the folder that holds WINDIR.
-            Directory.SetCurrentDirectory(Path.GetFullPath(Path.Combine(windir, "..", "..")));
-            imeFile = Path.GetFullPath("C:/Windows/System32/oyvn.ime");
+            imeFile = Path.Combine(windir, "System32", "oyvn.ime");
             if (File.Exists(imeFile))
                 File.Delete(imeFile);
         }
@@ -75,7 +73,7 @@ namespace oyvnInstall.Tests
         public void Dispose()
         {
             if (Directory.Exists(imeFile))
-                Directory.Delete(imeFile);
+                Directory.Delete(imeFile, true);
         }
 
         private Installer Install()
@@ -119,7 +117,8 @@ namespace oyvnInstall.Tests
         [Fact]
         public void Install_WhenTheImeCopyFails_AddsTheRunEntryAndKeepsTheResources()
         {
-            Directory.CreateDirectory(imeFile);
+            // Mono copies a file onto a folder by putting it inside, so that place is a folder too.
+            Directory.CreateDirectory(Path.Combine(imeFile, "oyvn32.ime"));
 
             Installer installer = Install();
 
