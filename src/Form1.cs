@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using IWshRuntimeLibrary;
 using System.IO;
-using Tiny.IO.Compression;
+using System.IO.Compression;
 using Microsoft.Win32;
 using System.Management;
 using File = System.IO.File;
