@@ -213,7 +213,7 @@ namespace oyvnInstall
             this.dirInstallPB.Size = new System.Drawing.Size(24, 21);
             this.dirInstallPB.TabIndex = 7;
             this.dirInstallPB.TabStop = false;
-            this.dirInstallPB.Click += new System.EventHandler(this.pictureBox4_Click);
+            this.dirInstallPB.Click += new System.EventHandler(this.dirInstallPB_Click);
             // 
             // prePB
             // 
@@ -283,7 +283,7 @@ namespace oyvnInstall
             this.nextPB.Size = new System.Drawing.Size(36, 125);
             this.nextPB.TabIndex = 15;
             this.nextPB.TabStop = false;
-            this.nextPB.Click += new System.EventHandler(this.pictureBox2_Click);
+            this.nextPB.Click += new System.EventHandler(this.nextPB_Click);
             // 
             // rtnPB
             // 
@@ -295,7 +295,7 @@ namespace oyvnInstall
             this.rtnPB.Size = new System.Drawing.Size(36, 115);
             this.rtnPB.TabIndex = 16;
             this.rtnPB.TabStop = false;
-            this.rtnPB.Click += new System.EventHandler(this.pictureBox3_Click);
+            this.rtnPB.Click += new System.EventHandler(this.rtnPB_Click);
             // 
             // prePB2
             // 
@@ -319,7 +319,7 @@ namespace oyvnInstall
             this.rtnPB2.Size = new System.Drawing.Size(36, 115);
             this.rtnPB2.TabIndex = 18;
             this.rtnPB2.TabStop = false;
-            this.rtnPB2.Click += new System.EventHandler(this.pictureBox3_Click);
+            this.rtnPB2.Click += new System.EventHandler(this.rtnPB_Click);
             // 
             // helpPB
             // 
@@ -542,7 +542,7 @@ namespace oyvnInstall
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void pictureBox4_Click(object sender, System.EventArgs e)
+        private void dirInstallPB_Click(object sender, System.EventArgs e)
         {
             FolderBrowserDialog folderDlg = new FolderBrowserDialog();
             if (folderDlg.ShowDialog() == DialogResult.OK)
@@ -1620,7 +1620,7 @@ namespace oyvnInstall
             Dispose();
         }
 
-        private void pictureBox2_Click(object sender, System.EventArgs e)
+        private void nextPB_Click(object sender, System.EventArgs e)
         {
             this.BackgroundImage = Properties.Resources.back3;
             prePB2.Visible = true;
@@ -1641,7 +1641,7 @@ namespace oyvnInstall
 
         }
 
-        private void pictureBox3_Click(object sender, System.EventArgs e)
+        private void rtnPB_Click(object sender, System.EventArgs e)
         {
             // 退出
             Dispose();
