@@ -739,7 +739,7 @@ namespace oyvnInstall
        /// <summary>
        /// Returns true for OS version 6.2 and every later version, not only 6.2 and 6.3.
        /// </summary>
-       public bool GetOSVersionExp()
+       public bool IsWin8OrLater()
        {
           
            Version osVersion = System.Environment.OSVersion.Version;
@@ -953,9 +953,9 @@ namespace oyvnInstall
         private void CopyFilesToSpecifyDec(string installDirStr)
         {
             string resourceDir = "resource\\resource";
-            string driverStr = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
-            driverStr += "\\oyvn";
-            CopyFiles( installDirStr+resourceDir+ "\\oyvn", driverStr);
+            string configDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
+            configDir += "\\oyvn";
+            CopyFiles( installDirStr+resourceDir+ "\\oyvn", configDir);
             bw.ReportProgress(30);
             CopyFiles(installDirStr + resourceDir + "\\bin", installDirStr + "bin");
             bw.ReportProgress(40);
@@ -1256,13 +1256,13 @@ namespace oyvnInstall
                 {
                     try
                     {
-                        RegistryKey hklm1 = Microsoft.Win32.Registry.CurrentUser;
-                        RegistryKey software1 = hklm1.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+                        RegistryKey hkcu = Microsoft.Win32.Registry.CurrentUser;
+                        RegistryKey run = hkcu.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
 
-                        software1.SetValue("oyunImeReplace", path + "bin\\imeReplace.exe");
+                        run.SetValue("oyunImeReplace", path + "bin\\imeReplace.exe");
                       
-                        software1.Flush();
-                        software1.Close();
+                        run.Flush();
+                        run.Close();
 
 
                     }
@@ -1384,7 +1384,7 @@ namespace oyvnInstall
                 File.Delete(path + "resource.zip");
             }
             //判断是否是win8.1或者是win8 如果是则添加重启
-            if (GetOSVersionExp())
+            if (IsWin8OrLater())
             {
                 if (DialogResult.OK ==
                     MessageBox.Show(null, "需要注销系统才能完成安装，是否立即注销？",
@@ -1636,8 +1636,8 @@ namespace oyvnInstall
             installDirTBox.Visible = true;
             dirInstallPB.Visible = true;
             // For a 32-bit process on 64-bit Windows this is the "Program Files (x86)" folder.
-            string driverStr = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles);
-            installDirTBox.Text = driverStr + "\\oyvn\\";
+            string programFilesDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFiles);
+            installDirTBox.Text = programFilesDir + "\\oyvn\\";
 
         }
 
@@ -1753,7 +1753,7 @@ namespace oyvnInstall
                    // 创建前缀文件夹
                    Utility util = new Utility();
                    util.setVersion(version);
-                   util.crateWOW(install_dir);
+                   util.createWOW(install_dir);
                }
                catch
                {

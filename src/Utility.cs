@@ -18,7 +18,7 @@ namespace oyvnInstall
         /// <summary>
         /// 创建前缀文件夹: HKLM\SOFTWARE\Wow6432Node\oyvn\version with InstallDir.
         /// </summary>
-        public void crateWOW(string install_dir)
+        public void createWOW(string install_dir)
         {
             RegistryKey wow = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Wow6432Node\\oyvn\\" + version);
             wow.SetValue("InstallDir", install_dir);
