@@ -547,8 +547,7 @@ namespace oyvnInstall
             FolderBrowserDialog folderDlg = new FolderBrowserDialog();
             if (folderDlg.ShowDialog() == DialogResult.OK)
             {
-                string strFolderPath = folderDlg.SelectedPath;
-                installDirTBox.Text = strFolderPath;
+                installDirTBox.Text = folderDlg.SelectedPath;
             }
         }
 
@@ -787,7 +786,6 @@ namespace oyvnInstall
             {
                 try
                 {
-                    int lRet;
                     string str = system_font_dir + "\\" + text1;
                     if (!File.Exists(str))
                     {
@@ -795,127 +793,127 @@ namespace oyvnInstall
                         // example, "C:\oyvn\" gives
                         // "C:\oyvn\resource\resource\font\LD-MONG-HT.ttf".
                         File.Copy(install_dir+"resource\\resource\\font\\"+text1, str);
-                        lRet = AddFontResource(str);
-                        lRet = WriteProfileString("Fonts", fontName1, text1);
+                        AddFontResource(str);
+                        WriteProfileString("Fonts", fontName1, text1);
                     }
                     else
                     {
                         removeFont(str);
                         File.Copy(install_dir + "resource\\resource\\font\\" + text1, str);
-                        lRet = AddFontResource(str);
-                        lRet = WriteProfileString("Fonts", fontName1, text1);
+                        AddFontResource(str);
+                        WriteProfileString("Fonts", fontName1, text1);
                     }
                     string str2 = system_font_dir + "\\" + text2;
                     if (!File.Exists(str2))
                     {
                         File.Copy(install_dir+"resource\\resource\\font\\"+text2, str2);
-                        lRet = AddFontResource(str2);
-                        lRet = WriteProfileString("Fonts", fontName2, text2);
+                        AddFontResource(str2);
+                        WriteProfileString("Fonts", fontName2, text2);
                     }
                     else
                     {
                         removeFont(str2);
                         File.Copy(install_dir + "resource\\resource\\font\\" + text2, str2);
-                        lRet = AddFontResource(str2);
-                        lRet = WriteProfileString("Fonts", fontName2, text2);
+                        AddFontResource(str2);
+                        WriteProfileString("Fonts", fontName2, text2);
                     }
                     string str3 = system_font_dir + "\\" + text3;
                     if (!File.Exists(str3))
                     {
                         File.Copy(install_dir+"resource\\resource\\font\\"+text3, str3);
-                        lRet = AddFontResource(str3);
-                        lRet = WriteProfileString("Fonts", fontName3, text3);
+                        AddFontResource(str3);
+                        WriteProfileString("Fonts", fontName3, text3);
                     }
                     else
                     {
                         removeFont(str3);
                         File.Copy(install_dir + "resource\\resource\\font\\" + text3, str3);
-                        lRet = AddFontResource(str3);
-                        lRet = WriteProfileString("Fonts", fontName3, text3);
+                        AddFontResource(str3);
+                        WriteProfileString("Fonts", fontName3, text3);
                     }
                     string str4 = system_font_dir + "\\" + text4;
                     if (!File.Exists(str4))
                     {
                         File.Copy(install_dir + "resource\\resource\\font\\" + text4, str4);
-                        lRet = AddFontResource(str4);
-                        lRet = WriteProfileString("Fonts", fontName4, text4);
+                        AddFontResource(str4);
+                        WriteProfileString("Fonts", fontName4, text4);
                     }
                     else
                     {
                         removeFont(str4);
                         File.Copy(install_dir + "resource\\resource\\font\\" + text4, str4);
-                        lRet = AddFontResource(str4);
-                        lRet = WriteProfileString("Fonts", fontName4, text4);
+                        AddFontResource(str4);
+                        WriteProfileString("Fonts", fontName4, text4);
                     }
                     string str5 = system_font_dir + "\\" + text5;
                     if (!File.Exists(str5))
                     {
                         File.Copy(install_dir + "resource\\resource\\font\\" + text5, str5);
-                        lRet = AddFontResource(str5);
-                        lRet = WriteProfileString("Fonts", fontName5, text5);
+                        AddFontResource(str5);
+                        WriteProfileString("Fonts", fontName5, text5);
                     }
                     else
                     {
                         removeFont(str5);
                         File.Copy(install_dir + "resource\\resource\\font\\" + text5, str5);
-                        lRet = AddFontResource(str5);
-                        lRet = WriteProfileString("Fonts", fontName5, text5);
+                        AddFontResource(str5);
+                        WriteProfileString("Fonts", fontName5, text5);
                     }
                     string str6 = system_font_dir + "\\" + text6;
                     if (!File.Exists(str6))
                     {
                         File.Copy(install_dir + "resource\\resource\\font\\" + text6, str6);
-                        lRet = AddFontResource(str6);
-                        lRet = WriteProfileString("Fonts", fontName6, text6);
+                        AddFontResource(str6);
+                        WriteProfileString("Fonts", fontName6, text6);
                     }
                     else
                     {
                         removeFont(str6);
                         File.Copy(install_dir + "resource\\resource\\font\\" + text6, str6);
-                        lRet = AddFontResource(str6);
-                        lRet = WriteProfileString("Fonts", fontName6, text6);
+                        AddFontResource(str6);
+                        WriteProfileString("Fonts", fontName6, text6);
                     }
                     string str7 = system_font_dir + "\\" + text7;
                     if (!File.Exists(str7))
                     {
                         File.Copy(install_dir + "resource\\resource\\font\\" + text7, str7);
-                        lRet = AddFontResource(str7);
-                        lRet = WriteProfileString("Fonts", fontName7, text7);
+                        AddFontResource(str7);
+                        WriteProfileString("Fonts", fontName7, text7);
                     }
                     else
                     {
                         removeFont(str7);
                         File.Copy(install_dir + "resource\\resource\\font\\" + text7, str7);
-                        lRet = AddFontResource(str7);
-                        lRet = WriteProfileString("Fonts", fontName7, text7);
+                        AddFontResource(str7);
+                        WriteProfileString("Fonts", fontName7, text7);
                     }
                     string str8 = system_font_dir + "\\" + text8;
                     if (!File.Exists(str8))
                     {
                         File.Copy(install_dir + "resource\\resource\\font\\" + text8, str8);
-                        lRet = AddFontResource(str8);
-                        lRet = WriteProfileString("Fonts", fontName8, text8);
+                        AddFontResource(str8);
+                        WriteProfileString("Fonts", fontName8, text8);
                     }
                     else
                     {
                         removeFont(str8);
                         File.Copy(install_dir + "resource\\resource\\font\\" + text8, str8);
-                        lRet = AddFontResource(str8);
-                        lRet = WriteProfileString("Fonts", fontName8, text8);
+                        AddFontResource(str8);
+                        WriteProfileString("Fonts", fontName8, text8);
                     }
                     string str9 = system_font_dir + "\\" + text9;
                     if (!File.Exists(str9))
                     {
                         File.Copy(install_dir + "resource\\resource\\font\\" + text9, str9);
-                        lRet = AddFontResource(str9);
-                        lRet = WriteProfileString("Fonts", fontName9, text9);
+                        AddFontResource(str9);
+                        WriteProfileString("Fonts", fontName9, text9);
                     }
                     else
                     {
                         removeFont(str9);
                         File.Copy(install_dir + "resource\\resource\\font\\" + text9, str9);
-                        lRet = AddFontResource(str9);
-                        lRet = WriteProfileString("Fonts", fontName9, text9);
+                        AddFontResource(str9);
+                        WriteProfileString("Fonts", fontName9, text9);
                     }
 
                     break;
@@ -1439,9 +1437,8 @@ namespace oyvnInstall
                 install_path = install_path.Substring(0, install_path.Length - 1);
             }
             //----------------写 HKLM
-            RegistryKey hklm2 = Microsoft.Win32.Registry.LocalMachine;
             RegistryKey hkcu = Microsoft.Win32.Registry.CurrentUser;
-            RegistryKey software1 = hklm2.OpenSubKey("SOFTWARE", true);
+            RegistryKey software1 = hklm.OpenSubKey("SOFTWARE", true);
 
             RegistryKey aimdir1 = software1.CreateSubKey("oyvn\\" + version);
             aimdir1.SetValue("Name", "奥云输入法");
@@ -1449,8 +1446,7 @@ namespace oyvnInstall
             aimdir1.SetValue("version", version);
             aimdir1.Flush();
             aimdir1.Close();
-            RegistryKey hklm3 = Microsoft.Win32.Registry.LocalMachine;
-            RegistryKey software3 = hklm3.OpenSubKey("SOFTWARE", true);
+            RegistryKey software3 = hklm.OpenSubKey("SOFTWARE", true);
             RegistryKey uninstall = software3.OpenSubKey(@"Microsoft\Windows\CurrentVersion\Uninstall", true);
             try
             {
@@ -1497,9 +1493,8 @@ namespace oyvnInstall
                 install_path = install_path.Substring(0, install_path.Length - 1);
             }
                 //----------------写 HKLM
-                RegistryKey hklm2 = Microsoft.Win32.Registry.LocalMachine;
                 RegistryKey hkcu = Microsoft.Win32.Registry.CurrentUser;
-                RegistryKey software1 = hklm2.OpenSubKey("SOFTWARE", true);
+                RegistryKey software1 = hklm.OpenSubKey("SOFTWARE", true);
 
                 RegistryKey aimdir1 = software1.CreateSubKey("oyvn\\" + version);
                 aimdir1.SetValue("Name", "奥云输入法");
@@ -1507,8 +1502,7 @@ namespace oyvnInstall
                 aimdir1.SetValue("version", version);
                 aimdir1.Flush();
                 aimdir1.Close();
-                RegistryKey hklm3 = Microsoft.Win32.Registry.LocalMachine;
-                RegistryKey software3 = hklm3.OpenSubKey("SOFTWARE", true);
+                RegistryKey software3 = hklm.OpenSubKey("SOFTWARE", true);
                 RegistryKey uninstall = software3.OpenSubKey(@"Microsoft\Windows\CurrentVersion\Uninstall", true);
                 try
                 {
